@@ -334,12 +334,14 @@ namespace Tether_Control_Fixed_Speed
 				descentDataGridView.Columns[0].ValueType = typeof(double);
 				descentDataGridView.Columns[1].ValueType = typeof(double);
 
-				ascentDataGridView.DataSource = ascentAltSpeedDelayList;
-				descentDataGridView.DataSource = descentAltSpeedDelayList;
-
 				ParseXMLAscentDescentProfileDefaults();
 
+				// The lists are filled before they are bound: under Mono, the first item added to
+				// an empty bound list throws in the grid.
 				LoadProfilesFromProperties();
+
+				ascentDataGridView.DataSource = ascentAltSpeedDelayList;
+				descentDataGridView.DataSource = descentAltSpeedDelayList;
 
 				// Called directly to fill the unit labels at startup; the handlers ignore their
 				// arguments.
@@ -372,10 +374,10 @@ namespace Tether_Control_Fixed_Speed
 		{
 			if (ascentDescentProfileDefaultsComboBox.SelectedIndex >= 0)
 			{
-				// These are the profile's own lists, not copies. Grid edits change the stored
-				// default until the program restarts.
-				ascentAltSpeedDelayList = ((DefaultAutoAltSpeedDelayProfile)ascentDescentProfileDefaultsComboBox.Items[ascentDescentProfileDefaultsComboBox.SelectedIndex]).AscentList;
-				descentAltSpeedDelayList = ((DefaultAutoAltSpeedDelayProfile)ascentDescentProfileDefaultsComboBox.Items[ascentDescentProfileDefaultsComboBox.SelectedIndex]).DescentList;
+				// The grids get copies of the profile's rows, so grid edits leave the stored
+				// default as it is.
+				ascentAltSpeedDelayList = new BindingList<AutoAltSpeedDelay>(((DefaultAutoAltSpeedDelayProfile)ascentDescentProfileDefaultsComboBox.Items[ascentDescentProfileDefaultsComboBox.SelectedIndex]).AscentList.Select(a => new AutoAltSpeedDelay(a.Altitude, a.Delay)).ToList());
+				descentAltSpeedDelayList = new BindingList<AutoAltSpeedDelay>(((DefaultAutoAltSpeedDelayProfile)ascentDescentProfileDefaultsComboBox.Items[ascentDescentProfileDefaultsComboBox.SelectedIndex]).DescentList.Select(a => new AutoAltSpeedDelay(a.Altitude, a.Delay)).ToList());
 				ascentDataGridView.DataSource = ascentAltSpeedDelayList;
 				descentDataGridView.DataSource = descentAltSpeedDelayList;
 
@@ -464,19 +466,17 @@ namespace Tether_Control_Fixed_Speed
 				// Sort the ascent and descent profiles by altitude
 				List<AutoAltSpeedDelay> tempAscent = ascentAltSpeedDelayList.ToList();
 				tempAscent.Sort((x, y) => x.Altitude.CompareTo(y.Altitude));
-				// Clearing and refilling keeps the same BindingList instance bound to the grid, so
-				// the grid shows the sorted order.
-				ascentAltSpeedDelayList.Clear();
-				foreach (AutoAltSpeedDelay a in tempAscent)
+				// Overwriting the items in place keeps the same BindingList instance bound to the
+				// grid, so the grid shows the sorted order.
+				for (int i = 0; i < tempAscent.Count; ++i)
 				{
-					ascentAltSpeedDelayList.Add(a);
+					ascentAltSpeedDelayList[i] = tempAscent[i];
 				}
 				List<AutoAltSpeedDelay> tempDescent = descentAltSpeedDelayList.ToList();
 				tempDescent.Sort((x, y) => x.Altitude.CompareTo(y.Altitude));
-				descentAltSpeedDelayList.Clear();
-				foreach (AutoAltSpeedDelay a in tempDescent)
+				for (int i = 0; i < tempDescent.Count; ++i)
 				{
-					descentAltSpeedDelayList.Add(a);
+					descentAltSpeedDelayList[i] = tempDescent[i];
 				}
 
 				bool plotDone = false;
@@ -702,6 +702,12 @@ namespace Tether_Control_Fixed_Speed
 
 					// Initialization prior to starting the profile
 					autoProfilesRemaining = (int)Properties.Settings.Default.numberOfProfiles;
+
+					// Clear out the influence of the average between different auto-control sessions
+					double pressure = tetherControlThread.GetLatestPressure();
+					// Anchors the altitude estimate to the current ground pressure for this
+					// session, before the altitude is read below.
+					skySondeDataReceiver.ReinitializeGeopotAltitude(pressure, (double)Properties.Settings.Default.surfaceAltitude);
 					SkySondeDataReceiver.SkySondeData skySondeData = skySondeDataReceiver.GetSkySondeData();
 
 					double curPressure = tetherControlThread.GetLatestPressure();
@@ -746,12 +752,6 @@ namespace Tether_Control_Fixed_Speed
 						graphStartDateTime = DateTime.UtcNow;
 					}
 					calculatedDirectionList.Clear();
-
-					// Clear out the influence of the average between different auto-control sessions
-					double pressure = tetherControlThread.GetLatestPressure();
-					// Anchors the altitude estimate to the current ground pressure for this
-					// session.
-					skySondeDataReceiver.ReinitializeGeopotAltitude(pressure, (double)Properties.Settings.Default.surfaceAltitude);
 
 					// Enable the timer which will drive the auto control loop
 					autoTimer.Start();
