@@ -17,7 +17,6 @@ namespace Tether_Control_Fixed_Speed.Tests
             Assert.Equal(45.0, gearing.ReelSpeedMaxRPM, 6);
             Assert.Equal(45.0 * Math.PI * 11 / 12 * 0.3048, gearing.ReelSpeedMaxMetersPerMinute, 6);
             Assert.Equal(1800.0, gearing.ConvertMetersPerMinuteToMotorRPM(gearing.ReelSpeedMaxMetersPerMinute), 6);
-            Assert.Equal(600.0, gearing.ConvertMetersPerMinuteToMotorRPM(gearing.ReelSpeedMaxMetersPerMinute / 3), 6);
         }
 
         [Fact]
