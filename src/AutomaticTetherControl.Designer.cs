@@ -43,11 +43,11 @@ namespace Tether_Control_Fixed_Speed
 			this.label4 = new System.Windows.Forms.Label();
 			this.ascentDescentProfileDefaultsComboBox = new System.Windows.Forms.ComboBox();
 			this.label2 = new System.Windows.Forms.Label();
-			this.descentDataGridView = new System.Windows.Forms.DataGridView();
+			this.descentDataGridView = new Tether_Control_Fixed_Speed.BoundListDataGridView();
 			this.dataGridViewTextBoxColumn1 = new System.Windows.Forms.DataGridViewTextBoxColumn();
 			this.dataGridViewTextBoxColumn3 = new System.Windows.Forms.DataGridViewTextBoxColumn();
 			this.label1 = new System.Windows.Forms.Label();
-			this.ascentDataGridView = new System.Windows.Forms.DataGridView();
+			this.ascentDataGridView = new Tether_Control_Fixed_Speed.BoundListDataGridView();
 			this.altitudeColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
 			this.delayColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
 			this.button1 = new System.Windows.Forms.Button();

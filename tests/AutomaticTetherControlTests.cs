@@ -32,6 +32,29 @@ namespace Tether_Control_Fixed_Speed.Tests
         }
 
         [Fact]
+        public void ARowTypedIntoTheNewRowIsKeptAndAnUntouchedNewRowIsNot()
+        {
+            TestSupport.ResetSettings();
+            using (OpenedForm opened = new OpenedForm())
+            {
+                DataGridView grid = opened.GetInPanel<DataGridView>("ascentDataGridView");
+                grid.Focus();
+                grid.CurrentCell = grid.Rows[grid.NewRowIndex].Cells[0];
+                grid.CurrentCell = grid.Rows[0].Cells[1];
+                Assert.Equal(4, grid.Rows.Count);
+
+                grid.CurrentCell = grid.Rows[grid.NewRowIndex].Cells[0];
+                grid.BeginEdit(true);
+                grid.EditingControl.Text = "300";
+                grid.EndEdit();
+                grid.CurrentCell = grid.Rows[0].Cells[1];
+                Assert.Equal(5, grid.Rows.Count);
+            }
+            Assert.Equal(new double[] { 0, 100, 200, 300 }, Properties.Settings.Default.ascentProfileAltitudeList);
+            Assert.Equal(new double[] { 0, 2, 2, 0 }, Properties.Settings.Default.ascentProfileDelayList);
+        }
+
+        [Fact]
         public void UpdateGraphSortsTheRowsAndPlotsTheEstimatedProfile()
         {
             TestSupport.ResetSettings();
