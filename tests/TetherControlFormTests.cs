@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Net.Sockets;
@@ -66,6 +67,14 @@ namespace Tether_Control_Fixed_Speed.Tests
         public void NumberBoxesAreSettingsAndClosingSavesTheProfilesAndClosesTheLog()
         {
             TestSupport.ResetSettings();
+            // A first start: the saved settings (in <company>/<exe name>_<id>/) are removed
+            string settingsRoot = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+            foreach (string folder in Directory.GetDirectories(settingsRoot).SelectMany(Directory.GetDirectories)
+                .Where(d => Path.GetFileName(d).StartsWith("TetherControlFixedSpeed.Tests")))
+            {
+                Directory.Delete(folder, true);
+            }
+            Properties.Settings.Default.Reload();
             using (OpenedForm opened = new OpenedForm())
             {
                 opened.GetInPanel<NumericUpDown>("surfaceAltitudeNumericUpDown").Value = 200;
@@ -77,7 +86,11 @@ namespace Tether_Control_Fixed_Speed.Tests
 
                 opened.GetInPanel<DataGridView>("descentDataGridView").Rows[1].Cells[0].Value = 75.0;
             }
+            // Read back from the saved file: the edits, and the port name left at its default
+            Properties.Settings.Default.Reload();
             Assert.Equal(new double[] { 0, 75, 200 }, Properties.Settings.Default.descentProfileAltitudeList);
+            Assert.Equal(50m, Properties.Settings.Default.balloonCeiling);
+            Assert.Equal("COM1", Properties.Settings.Default.portName);
             // The worker has ended and let go of the pressure log
             using (new FileStream(TestSupport.PressureLogPath, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
             {
