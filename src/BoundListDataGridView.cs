@@ -18,8 +18,7 @@ namespace Tether_Control_Fixed_Speed
 
 		protected override bool SetCurrentCellAddressCore(int columnIndex, int rowIndex, bool setAnchorCellAddress, bool validateCurrentCell, bool throughMouseClick)
 		{
-			if (isMono && currentCellMoveDepth == 0 && rowIndex == NewRowIndex && NewRowIndex > 0 && CurrentCell != null && CurrentCell.RowIndex == rowIndex
-				&& CurrentCell.ColumnIndex != columnIndex && !IsCurrentCellInEditMode && CurrentCell.OwningRow.DataBoundItem != null)
+			if (isMono && currentCellMoveDepth == 0 && rowIndex == NewRowIndex && OnNewRowItem && CurrentCell.ColumnIndex != columnIndex && !IsCurrentCellInEditMode)
 			{
 				// To another cell of an untouched new row: Mono would cancel the row's item under
 				// the move, so the row is left first and entered again.
@@ -68,11 +67,20 @@ namespace Tether_Control_Fixed_Speed
 
 		protected override void OnLeave(EventArgs e)
 		{
-			if (isMono && CurrentCell != null && CurrentCell.RowIndex == NewRowIndex && NewRowIndex > 0 && CurrentCell.OwningRow.DataBoundItem != null)
+			if (isMono && OnNewRowItem)
 			{
 				MoveOffNewRow();
 			}
 			base.OnLeave(e);
+		}
+
+		// The current cell is on the item of the new row, below other rows
+		private bool OnNewRowItem
+		{
+			get
+			{
+				return CurrentCell != null && CurrentCell.RowIndex == NewRowIndex && NewRowIndex > 0 && CurrentCell.OwningRow.DataBoundItem != null;
+			}
 		}
 
 		private void CommitCurrentItem()
