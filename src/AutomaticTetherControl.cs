@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using System.IO;
@@ -148,7 +149,7 @@ namespace Tether_Control_Fixed_Speed
 			foreach (String curToken in tokens)
 			{
 				// An empty token, such as one from a trailing comma, throws FormatException here.
-				myList.Add(Double.Parse(curToken));
+				myList.Add(Double.Parse(curToken, CultureInfo.InvariantCulture));
 			}
 			return myList;
 		}
@@ -712,10 +713,9 @@ namespace Tether_Control_Fixed_Speed
 
 					double curPressure = tetherControlThread.GetLatestPressure();
 					// The 0.2 mb margin means that with a delta of 0.5 the resume dialog appears
-					// only above a 0.7 mb difference. If the dialog is cancelled, autoInAscent and
-					// stopThresholdIndex keep their values from the previous session. On this path
-					// the balloon graph is not cleared, so its time axis continues from the
-					// earlier start.
+					// only above a 0.7 mb difference. If the dialog is cancelled, automatic control
+					// does not start. On this path the balloon graph is not cleared, so its time
+					// axis continues from the earlier start.
 					if ((curPressure - skySondeData.pressure) > (double)Properties.Settings.Default.stopPressureDelta + 0.2)	// Using a 0.2 offset of the delta for noise immunity)
 					{
 						// We're already below the profile start point (probably) so ask the user if we want to skip to descent
@@ -740,6 +740,16 @@ namespace Tether_Control_Fixed_Speed
 									stopThresholdIndex--;
 								}
 							}
+						}
+						else
+						{
+							// Cancelled: the reel stays stopped and the controls come back
+							enableManualControls(true);
+							foreach (Control curControl in this.Controls)
+							{
+								curControl.Enabled = true;
+							}
+							return;
 						}
 					}
 					else // otherwise start on-ascent and clear the graph

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Xml;
 
@@ -31,7 +32,7 @@ namespace Tether_Control_Fixed_Speed
 
             // Parse failures, a missing tag or a ratio without exactly one colon make the
             // constructor throw, so no partial object is ever returned.
-            this.MotorSpeedMaxRPM = double.Parse(GetElementStrByTagName("motorRPMMax"));
+            this.MotorSpeedMaxRPM = double.Parse(GetElementStrByTagName("motorRPMMax"), CultureInfo.InvariantCulture);
 
             char [] delimiters = {':'};
             string[] motorRatioParts = GetElementStrByTagName("motorGearingRatio").Split(delimiters);
@@ -41,24 +42,24 @@ namespace Tether_Control_Fixed_Speed
             }
             // A ratio written "a:b" becomes a/b, so "10:1" gives 10. A "0" on the right side
             // yields infinity rather than an exception.
-            this.MotorGearingRatio = double.Parse(motorRatioParts[0]) / double.Parse(motorRatioParts[1]);
+            this.MotorGearingRatio = double.Parse(motorRatioParts[0], CultureInfo.InvariantCulture) / double.Parse(motorRatioParts[1], CultureInfo.InvariantCulture);
 
             string[] sprocketRatioParts = GetElementStrByTagName("sprocketGearingRatio").Split(delimiters);
             if (sprocketRatioParts.Length != 2)
             {
                 throw new Exception("Invalid xml sprocket gearing ratio");
             }
-            this.SprocketGearingRatio = double.Parse(sprocketRatioParts[0]) / double.Parse(sprocketRatioParts[1]);
+            this.SprocketGearingRatio = double.Parse(sprocketRatioParts[0], CultureInfo.InvariantCulture) / double.Parse(sprocketRatioParts[1], CultureInfo.InvariantCulture);
 
             string[] reelRatioParts = GetElementStrByTagName("reelGearingRatio").Split(delimiters);
             if (reelRatioParts.Length != 2)
             {
                 throw new Exception("Invalid xml reel gearing ratio");
             }
-            this.ReelGearingRatio = double.Parse(reelRatioParts[0]) / double.Parse(reelRatioParts[1]);
+            this.ReelGearingRatio = double.Parse(reelRatioParts[0], CultureInfo.InvariantCulture) / double.Parse(reelRatioParts[1], CultureInfo.InvariantCulture);
 
-            this.ReelFullDiameterInches = double.Parse(GetElementStrByTagName("reelFullDiameterInches"));
-            this.ReelEmptyDiameterInches = double.Parse(GetElementStrByTagName("reelEmptyDiameterInches"));
+            this.ReelFullDiameterInches = double.Parse(GetElementStrByTagName("reelFullDiameterInches"), CultureInfo.InvariantCulture);
+            this.ReelEmptyDiameterInches = double.Parse(GetElementStrByTagName("reelEmptyDiameterInches"), CultureInfo.InvariantCulture);
 
             // The ratios divide in, because each stage slows the motor down. For example, 3000 RPM
             // through 10, 2 and 1.5 gives 100 reel RPM.

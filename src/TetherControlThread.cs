@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.IO.Ports;
@@ -54,14 +55,23 @@ namespace Tether_Control_Fixed_Speed
 
             public void Set()
             {
-                bool success = this.autoResetEvent.Set();
-                // RequestStarted is cleared after the signal, so the worker does not repeat the
-                // command on its next pass.
+                // RequestStarted is cleared before the signal, so the worker does not repeat the
+                // command on its next pass and a request raised by the woken caller is kept.
                 this.RequestStarted = false;
+                bool success = this.autoResetEvent.Set();
                 if (!success)
                 {
                     throw new Exception("Thread request \"set\" command failed");
                 }
+            }
+
+            /// <summary>
+            /// Clears the signal of an earlier request whose caller timed out before the worker
+            /// answered, so that the next Wait waits for its own answer.
+            /// </summary>
+            public void Reset()
+            {
+                this.autoResetEvent.Reset();
             }
         }
 
@@ -215,6 +225,7 @@ namespace Tether_Control_Fixed_Speed
         /// </summary>
         public double GetPressureOffset()
         {
+            this.getOffsetEvent.Reset();
             this.getOffsetEvent.RequestStarted = true;
             this.getOffsetEvent.Wait(5000);
             return (double)this.getOffsetEvent.Value;
@@ -224,6 +235,7 @@ namespace Tether_Control_Fixed_Speed
         {
             // Value is written before RequestStarted, so the worker never sees the request without
             // its offset.
+            this.setOffsetEvent.Reset();
             this.setOffsetEvent.Value = offset;
             this.setOffsetEvent.RequestStarted = true;
             this.setOffsetEvent.Wait(5000);
@@ -379,7 +391,7 @@ namespace Tether_Control_Fixed_Speed
                             string offsetStr;
                             if (TetherCommand("getoffset", out offsetStr))
                             {
-                                this.getOffsetEvent.Value = double.Parse(offsetStr);
+                                this.getOffsetEvent.Value = double.Parse(offsetStr, CultureInfo.InvariantCulture);
                                 this.getOffsetEvent.Set();
                                 this.reportStatus(string.Format("Pressure Offset = {0:0.00} mb", (double)this.getOffsetEvent.Value));
                             }
@@ -387,7 +399,7 @@ namespace Tether_Control_Fixed_Speed
                         else if (this.setOffsetEvent.RequestStarted)
                         {
                             double offset = (double) this.setOffsetEvent.Value;
-                            if (TetherCommand(string.Format("setoffset={0:0.00}", offset)))
+                            if (TetherCommand(string.Format(CultureInfo.InvariantCulture, "setoffset={0:0.00}", offset)))
                             {
                                 this.setOffsetEvent.Set();
                                 this.reportStatus(string.Format("Set pressure offset to {0:0.00} mb", offset));
@@ -440,7 +452,7 @@ namespace Tether_Control_Fixed_Speed
                             }
                             // Only the first comma-separated field is used as pressure. The second
                             // field must exist but is ignored.
-                            double pressure = double.Parse(lineParts[0]);
+                            double pressure = double.Parse(lineParts[0], CultureInfo.InvariantCulture);
 
                             pressureBuffer.Add(pressure);
                             // The very first reading is logged alone. After that about 30
@@ -457,7 +469,7 @@ namespace Tether_Control_Fixed_Speed
                                 now = now.AddSeconds(-1 * (pressureBuffer.Count / 2));
                                 pressureBuffer.Clear();
 
-                                pressureLogWriter.WriteLine(string.Format("{0:d4}/{1:d2}/{2:d2}, {3:d2}:{4:d2}:{5:d2}.{6:d3}, {7:0.00}",
+                                pressureLogWriter.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0:d4}/{1:d2}/{2:d2}, {3:d2}:{4:d2}:{5:d2}.{6:d3}, {7:0.00}",
                                     now.Year, now.Month, now.Day, now.Hour, now.Minute, now.Second, now.Millisecond, pressureBufferAvg));
                                 pressureLogWriter.Flush();
                             }

@@ -141,6 +141,14 @@ namespace Tether_Control_Fixed_Speed.Tests
                     Assert.True(opened.WaitForLog("Stopped auto mode due to failsafe condition"));
                     Assert.Equal("Start Automatic", startStop.Text);
                     Assert.True(opened.Get<GroupBox>("manualControlGroupBox").Enabled);
+
+                    // Cancelling the dialog leaves automatic control off
+                    standIn.Send("auto");
+                    Assert.True(TestSupport.Pump(() => standIn.Output.Contains("tether box mode: auto")));
+                    AnswerResumeDialog(null);
+                    startStop.PerformClick();
+                    Assert.Equal("Start Automatic", startStop.Text);
+                    Assert.True(opened.Get<GroupBox>("manualControlGroupBox").Enabled);
                 }
             }
         }
@@ -208,8 +216,8 @@ namespace Tether_Control_Fixed_Speed.Tests
             Assert.True(TestSupport.Pump(() => opened.Get<Label>("reelStateLabel").Text == "Reel: stopped"));
         }
 
-        /// <summary>Answers the resume dialog when it opens, as a user would.</summary>
-        private static void AnswerResumeDialog(bool resumeAscent)
+        /// <summary>Answers the resume dialog when it opens, as a user would; null cancels it.</summary>
+        private static void AnswerResumeDialog(bool? resumeAscent)
         {
             Timer timer = new Timer { Interval = 100 };
             timer.Tick += (sender, e) =>
@@ -218,8 +226,11 @@ namespace Tether_Control_Fixed_Speed.Tests
                 if (dialog != null)
                 {
                     timer.Dispose();
-                    TestSupport.Field<RadioButton>(dialog, resumeAscent ? "resumeAscentRadioButton" : "goToDescentRadioButton").Checked = true;
-                    TestSupport.Field<Button>(dialog, "okButton").PerformClick();
+                    if (resumeAscent.HasValue)
+                    {
+                        TestSupport.Field<RadioButton>(dialog, resumeAscent.Value ? "resumeAscentRadioButton" : "goToDescentRadioButton").Checked = true;
+                    }
+                    TestSupport.Field<Button>(dialog, resumeAscent.HasValue ? "okButton" : "cancelButton").PerformClick();
                 }
             };
             timer.Start();

@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.IO;
+using System.Threading;
 using Xunit;
 
 namespace Tether_Control_Fixed_Speed.Tests
@@ -22,12 +24,7 @@ namespace Tether_Control_Fixed_Speed.Tests
         [Fact]
         public void ARatioWithoutAColonThrows()
         {
-            TestSupport.ResetSettings();
-            string shipped = File.ReadAllText("gearing.xml");
-            string directory = Path.Combine(Path.GetTempPath(), "gearingTest");
-            Directory.CreateDirectory(directory);
-            File.WriteAllText(Path.Combine(directory, "gearing.xml"), shipped.Replace(">2:1<", ">2<"));
-            Directory.SetCurrentDirectory(directory);
+            UseGearing(">2:1<", ">2<");
             try
             {
                 Exception ex = Assert.Throws<Exception>(() => new GearingInfo());
@@ -37,6 +34,39 @@ namespace Tether_Control_Fixed_Speed.Tests
             {
                 TestSupport.ResetSettings();
             }
+        }
+
+        [Fact]
+        public void DecimalPointsAreReadTheSameWhereTheCultureWritesADecimalComma()
+        {
+            UseGearing(">14<", ">14.5<", ">8<", ">7.5<");
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                GearingInfo gearing = new GearingInfo();
+                Assert.Equal(Math.PI * 11, gearing.ReelAverageCircumference, 6);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+                TestSupport.ResetSettings();
+            }
+        }
+
+        /// <summary>Runs in a folder whose gearing.xml is the shipped one with these pairs replaced.</summary>
+        private static void UseGearing(params string[] replacements)
+        {
+            TestSupport.ResetSettings();
+            string xml = File.ReadAllText("gearing.xml");
+            for (int i = 0; i < replacements.Length; i += 2)
+            {
+                xml = xml.Replace(replacements[i], replacements[i + 1]);
+            }
+            string directory = Path.Combine(Path.GetTempPath(), "gearingTest");
+            Directory.CreateDirectory(directory);
+            File.WriteAllText(Path.Combine(directory, "gearing.xml"), xml);
+            Directory.SetCurrentDirectory(directory);
         }
     }
 }

@@ -160,6 +160,12 @@ namespace Tether_Control_Fixed_Speed.Tests
             get { return Output.Where(l => l.StartsWith("reel: ")).Select(l => l.Split(' ')[1]).ToList(); }
         }
 
+        /// <summary>Sends the stand-in's process a signal: STOP holds its answers, CONT lets them go.</summary>
+        public void Signal(string signal)
+        {
+            Process.Start("kill", "-" + signal + " " + process.Id).WaitForExit();
+        }
+
         public void Send(string line)
         {
             process.StandardInput.WriteLine(line);

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -17,6 +19,8 @@ namespace Tether_Control_Fixed_Speed.Tests
             List<double> pressures = new List<double>();
             List<int> speeds = new List<int>();
             int failsafes = 0;
+            // The box speaks with a decimal point, also where the culture writes a decimal comma
+            CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("de-DE");
             using (StandIn standIn = new StandIn("--ground-pressure 1001.5"))
             {
                 // As the owning form joins it, with its callbacks
@@ -43,6 +47,14 @@ namespace Tether_Control_Fixed_Speed.Tests
                     Assert.Equal(-1.25, thread.GetPressureOffset(), 6);
                     Assert.True(TestSupport.Pump(() => { lock (pressures) { return pressures.Contains(1000.25); } }));
 
+                    // A box that answers after the caller gave up: the next request waits for its own answer
+                    standIn.Signal("STOP");
+                    Assert.Throws<Exception>(() => thread.GetPressureOffset());
+                    standIn.Signal("CONT");
+                    Assert.True(TestSupport.Pump(() => { lock (statuses) { return statuses.Count(s => s.StartsWith("Pressure Offset")) == 2; } }));
+                    thread.SetPressureOffset(0.5);
+                    Assert.Equal(0.5, thread.GetPressureOffset(), 6);
+
                     standIn.Send("failsafe");
                     Assert.True(TestSupport.Pump(() => failsafes > 0));
                     Assert.True(TestSupport.Pump(() => { lock (errors) { return errors.Any(e => e.StartsWith("Failsafe condition detected")); } }));
@@ -56,6 +68,7 @@ namespace Tether_Control_Fixed_Speed.Tests
                 finally
                 {
                     thread.ProgramClosing();
+                    CultureInfo.DefaultThreadCurrentCulture = null;
                 }
             }
             Assert.Contains(", 1001.50", File.ReadAllLines(TestSupport.PressureLogPath).Last());
