@@ -50,7 +50,7 @@ namespace Tether_Control_Fixed_Speed
 			this.ascentDataGridView = new Tether_Control_Fixed_Speed.BoundListDataGridView();
 			this.altitudeColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
 			this.delayColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
-			this.button1 = new System.Windows.Forms.Button();
+			this.updateGraphButton = new System.Windows.Forms.Button();
 			this.zedGraphControl1 = new ZedGraph.ZedGraphControl();
 			this.autoTimer = new System.Windows.Forms.Timer(this.components);
 			this.stopPressureDeltaNumericUpDown = new System.Windows.Forms.NumericUpDown();
@@ -261,16 +261,16 @@ namespace Tether_Control_Fixed_Speed
 			this.delayColumn.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.NotSortable;
 			this.delayColumn.Width = 70;
 			// 
-			// button1
+			// updateGraphButton
 			// 
-			this.button1.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-			this.button1.Location = new System.Drawing.Point(543, 279);
-			this.button1.Name = "button1";
-			this.button1.Size = new System.Drawing.Size(91, 23);
-			this.button1.TabIndex = 7;
-			this.button1.Text = "Update Graph";
-			this.button1.UseVisualStyleBackColor = true;
-			this.button1.Click += new System.EventHandler(this.button1_Click);
+			this.updateGraphButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
+			this.updateGraphButton.Location = new System.Drawing.Point(543, 279);
+			this.updateGraphButton.Name = "updateGraphButton";
+			this.updateGraphButton.Size = new System.Drawing.Size(91, 23);
+			this.updateGraphButton.TabIndex = 7;
+			this.updateGraphButton.Text = "Update Graph";
+			this.updateGraphButton.UseVisualStyleBackColor = true;
+			this.updateGraphButton.Click += new System.EventHandler(this.updateGraphButton_Click);
 			// 
 			// zedGraphControl1
 			// 
@@ -385,7 +385,7 @@ namespace Tether_Control_Fixed_Speed
 			this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
 			this.Controls.Add(this.zedGraphControl1);
-			this.Controls.Add(this.button1);
+			this.Controls.Add(this.updateGraphButton);
 			this.Controls.Add(this.label10);
 			this.Controls.Add(this.stopPressureDeltaNumericUpDown);
 			this.Controls.Add(this.label5);
@@ -442,7 +442,7 @@ namespace Tether_Control_Fixed_Speed
 		private System.Windows.Forms.DataGridView descentDataGridView;
 		private System.Windows.Forms.Label label1;
 		private System.Windows.Forms.DataGridView ascentDataGridView;
-		private System.Windows.Forms.Button button1;
+		private System.Windows.Forms.Button updateGraphButton;
 		private System.Windows.Forms.RichTextBox balloonDataRichTextBox;
 		private ZedGraph.ZedGraphControl zedGraphControl1;
 		private System.Windows.Forms.Timer autoTimer;

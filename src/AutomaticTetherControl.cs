@@ -590,7 +590,7 @@ namespace Tether_Control_Fixed_Speed
 		//////////////////////////////////////////////////////////////////////////////
 		// 
 		//////////////////////////////////////////////////////////////////////////////
-		private void button1_Click(object sender, EventArgs e)
+		private void updateGraphButton_Click(object sender, EventArgs e)
 		{
 			// just do this even if the auto profile isn't started
 			UpdateEstimatedProfilePlot();

@@ -65,7 +65,7 @@ namespace Tether_Control_Fixed_Speed.Tests
             Properties.Settings.Default.descentProfileDelayList = new double[] { 0 };
             using (OpenedForm opened = new OpenedForm())
             {
-                opened.GetInPanel<Button>("button1").PerformClick();
+                opened.GetInPanel<Button>("updateGraphButton").PerformClick();
                 Assert.Equal(new double[] { 0, 30 }, opened.GridColumn("ascentDataGridView", 0));
                 Assert.Equal(new double[] { 0, 2 }, opened.GridColumn("ascentDataGridView", 1));
 
