@@ -38,14 +38,14 @@ namespace Tether_Control_Fixed_Speed
 			this.startStopAutoButton = new System.Windows.Forms.Button();
 			this.balloonCeilingUnitsLabel = new System.Windows.Forms.Label();
 			this.label6 = new System.Windows.Forms.Label();
-			this.groupBox2 = new System.Windows.Forms.GroupBox();
+			this.balloonDataGroupBox = new System.Windows.Forms.GroupBox();
 			this.balloonDataRichTextBox = new System.Windows.Forms.RichTextBox();
 			this.label4 = new System.Windows.Forms.Label();
 			this.ascentDescentProfileDefaultsComboBox = new System.Windows.Forms.ComboBox();
 			this.label2 = new System.Windows.Forms.Label();
 			this.descentDataGridView = new Tether_Control_Fixed_Speed.BoundListDataGridView();
-			this.dataGridViewTextBoxColumn1 = new System.Windows.Forms.DataGridViewTextBoxColumn();
-			this.dataGridViewTextBoxColumn3 = new System.Windows.Forms.DataGridViewTextBoxColumn();
+			this.descentAltitudeColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
+			this.descentDelayColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
 			this.label1 = new System.Windows.Forms.Label();
 			this.ascentDataGridView = new Tether_Control_Fixed_Speed.BoundListDataGridView();
 			this.altitudeColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
@@ -57,7 +57,7 @@ namespace Tether_Control_Fixed_Speed
 			this.numberOfProfilesNumericUpDown = new System.Windows.Forms.NumericUpDown();
 			this.surfaceAltitudeNumericUpDown = new System.Windows.Forms.NumericUpDown();
 			this.balloonCeilingNumericUpDown = new System.Windows.Forms.NumericUpDown();
-			this.groupBox2.SuspendLayout();
+			this.balloonDataGroupBox.SuspendLayout();
 			((System.ComponentModel.ISupportInitialize)(this.descentDataGridView)).BeginInit();
 			((System.ComponentModel.ISupportInitialize)(this.ascentDataGridView)).BeginInit();
 			((System.ComponentModel.ISupportInitialize)(this.stopPressureDeltaNumericUpDown)).BeginInit();
@@ -150,17 +150,17 @@ namespace Tether_Control_Fixed_Speed
 			this.label6.TabIndex = 11;
 			this.label6.Text = "Balloon Ceiling:";
 			// 
-			// groupBox2
+			// balloonDataGroupBox
 			// 
-			this.groupBox2.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
+			this.balloonDataGroupBox.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
 			| System.Windows.Forms.AnchorStyles.Left)));
-			this.groupBox2.Controls.Add(this.balloonDataRichTextBox);
-			this.groupBox2.Location = new System.Drawing.Point(319, 172);
-			this.groupBox2.Name = "groupBox2";
-			this.groupBox2.Size = new System.Drawing.Size(218, 143);
-			this.groupBox2.TabIndex = 17;
-			this.groupBox2.TabStop = false;
-			this.groupBox2.Text = "Balloon Data";
+			this.balloonDataGroupBox.Controls.Add(this.balloonDataRichTextBox);
+			this.balloonDataGroupBox.Location = new System.Drawing.Point(319, 172);
+			this.balloonDataGroupBox.Name = "balloonDataGroupBox";
+			this.balloonDataGroupBox.Size = new System.Drawing.Size(218, 143);
+			this.balloonDataGroupBox.TabIndex = 17;
+			this.balloonDataGroupBox.TabStop = false;
+			this.balloonDataGroupBox.Text = "Balloon Data";
 			// 
 			// balloonDataRichTextBox
 			// 
@@ -206,26 +206,26 @@ namespace Tether_Control_Fixed_Speed
 			// 
 			this.descentDataGridView.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
 			this.descentDataGridView.Columns.AddRange(new System.Windows.Forms.DataGridViewColumn[] {
-			this.dataGridViewTextBoxColumn1,
-			this.dataGridViewTextBoxColumn3});
+			this.descentAltitudeColumn,
+			this.descentDelayColumn});
 			this.descentDataGridView.Location = new System.Drawing.Point(212, 16);
 			this.descentDataGridView.Name = "descentDataGridView";
 			this.descentDataGridView.Size = new System.Drawing.Size(200, 150);
 			this.descentDataGridView.TabIndex = 1;
 			this.descentDataGridView.CellValueChanged += new System.Windows.Forms.DataGridViewCellEventHandler(this.descentDataGridView_CellValueChanged);
 			// 
-			// dataGridViewTextBoxColumn1
+			// descentAltitudeColumn
 			// 
-			this.dataGridViewTextBoxColumn1.HeaderText = "Alt [m AGL]";
-			this.dataGridViewTextBoxColumn1.Name = "dataGridViewTextBoxColumn1";
-			this.dataGridViewTextBoxColumn1.Width = 85;
+			this.descentAltitudeColumn.HeaderText = "Alt [m AGL]";
+			this.descentAltitudeColumn.Name = "descentAltitudeColumn";
+			this.descentAltitudeColumn.Width = 85;
 			// 
-			// dataGridViewTextBoxColumn3
+			// descentDelayColumn
 			// 
-			this.dataGridViewTextBoxColumn3.HeaderText = "Delay [min]";
-			this.dataGridViewTextBoxColumn3.Name = "dataGridViewTextBoxColumn3";
-			this.dataGridViewTextBoxColumn3.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.NotSortable;
-			this.dataGridViewTextBoxColumn3.Width = 70;
+			this.descentDelayColumn.HeaderText = "Delay [min]";
+			this.descentDelayColumn.Name = "descentDelayColumn";
+			this.descentDelayColumn.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.NotSortable;
+			this.descentDelayColumn.Width = 70;
 			// 
 			// label1
 			// 
@@ -399,7 +399,7 @@ namespace Tether_Control_Fixed_Speed
 			this.Controls.Add(this.startStopAutoButton);
 			this.Controls.Add(this.balloonCeilingUnitsLabel);
 			this.Controls.Add(this.label6);
-			this.Controls.Add(this.groupBox2);
+			this.Controls.Add(this.balloonDataGroupBox);
 			this.Controls.Add(this.label4);
 			this.Controls.Add(this.ascentDescentProfileDefaultsComboBox);
 			this.Controls.Add(this.label2);
@@ -408,7 +408,7 @@ namespace Tether_Control_Fixed_Speed
 			this.Controls.Add(this.ascentDataGridView);
 			this.Name = "AutomaticTetherControl";
 			this.Size = new System.Drawing.Size(856, 318);
-			this.groupBox2.ResumeLayout(false);
+			this.balloonDataGroupBox.ResumeLayout(false);
 			((System.ComponentModel.ISupportInitialize)(this.descentDataGridView)).EndInit();
 			((System.ComponentModel.ISupportInitialize)(this.ascentDataGridView)).EndInit();
 			((System.ComponentModel.ISupportInitialize)(this.stopPressureDeltaNumericUpDown)).EndInit();
@@ -435,7 +435,7 @@ namespace Tether_Control_Fixed_Speed
 		private System.Windows.Forms.Button startStopAutoButton;
 		private System.Windows.Forms.Label balloonCeilingUnitsLabel;
 		private System.Windows.Forms.Label label6;
-		private System.Windows.Forms.GroupBox groupBox2;
+		private System.Windows.Forms.GroupBox balloonDataGroupBox;
 		private System.Windows.Forms.Label label4;
 		private System.Windows.Forms.ComboBox ascentDescentProfileDefaultsComboBox;
 		private System.Windows.Forms.Label label2;
@@ -446,8 +446,8 @@ namespace Tether_Control_Fixed_Speed
 		private System.Windows.Forms.RichTextBox balloonDataRichTextBox;
 		private ZedGraph.ZedGraphControl zedGraphControl1;
 		private System.Windows.Forms.Timer autoTimer;
-		private System.Windows.Forms.DataGridViewTextBoxColumn dataGridViewTextBoxColumn1;
-		private System.Windows.Forms.DataGridViewTextBoxColumn dataGridViewTextBoxColumn3;
+		private System.Windows.Forms.DataGridViewTextBoxColumn descentAltitudeColumn;
+		private System.Windows.Forms.DataGridViewTextBoxColumn descentDelayColumn;
 		private System.Windows.Forms.DataGridViewTextBoxColumn altitudeColumn;
 		private System.Windows.Forms.DataGridViewTextBoxColumn delayColumn;
 	}
