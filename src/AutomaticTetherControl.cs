@@ -719,10 +719,10 @@ namespace Tether_Control_Fixed_Speed
 					if ((curPressure - skySondeData.pressure) > (double)Properties.Settings.Default.stopPressureDelta + 0.2)	// Using a 0.2 offset of the delta for noise immunity)
 					{
 						// We're already below the profile start point (probably) so ask the user if we want to skip to descent
-						AutomaticResumeDialog defaultCaseSelectDialog = new AutomaticResumeDialog();
-						if (defaultCaseSelectDialog.ShowDialog() == DialogResult.OK)
+						AutomaticResumeDialog resumeDialog = new AutomaticResumeDialog();
+						if (resumeDialog.ShowDialog() == DialogResult.OK)
 						{
-							if (defaultCaseSelectDialog.ResumeAscent)
+							if (resumeDialog.ResumeAscent)
 							{
 								autoInAscent = true;
 								stopThresholdIndex = 0;
