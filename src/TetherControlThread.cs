@@ -393,7 +393,7 @@ namespace Tether_Control_Fixed_Speed
                             {
                                 this.getOffsetEvent.Value = double.Parse(offsetStr, CultureInfo.InvariantCulture);
                                 this.getOffsetEvent.Set();
-                                this.reportStatus(string.Format("Pressure Offset = {0:0.00} mb", (double)this.getOffsetEvent.Value));
+                                this.reportStatus(string.Format("Pressure Offset = {0:0.00} mb", this.getOffsetEvent.Value));
                             }
                         }
                         else if (this.setOffsetEvent.RequestStarted)
