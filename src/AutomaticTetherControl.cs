@@ -882,7 +882,7 @@ namespace Tether_Control_Fixed_Speed
 					{
 						desiredDirection = -1;
 
-						// Find the if we've entered a stop/delay level
+						// Find if we've entered a stop/delay level
 						if (stopThresholdIndex >= 0)
 						{
 							// Descent levels are matched from the top down, one per tick; -1 means
